@@ -428,14 +428,14 @@ partial class Module1
             if (str[i] == c)
             {
                 String substr = str.Substring(pos, i - pos);
-                TrimWhitespace(substr);
+                substr = TrimWhitespace(substr);
                 vec.Add(substr);
                 pos = i + 1;
             }
         }
 
         str = str.Substring(pos, str.Length - pos);
-        TrimWhitespace(str);
+        str = TrimWhitespace(str);
         vec.Add(str);
     }
 
