@@ -68,7 +68,7 @@ public class CharmTests
 
         Module1.GetDoubleSkillCharms(list, Skills("Attack Up (S)", "Defence Up (S)"), 1);
         Assert.Subset(new HashSet<string>(Describe(list)), new HashSet<string> { "2 Defence 5, Attack 3", "1 Attack 4", "2 Attack 4" });
-        Assert.DoesNotContain(list, c => c.num_slots > 2 || c.abilities.Count == 2 && c.abilities[0].amount > 5);
+        Assert.DoesNotContain(list, c => c.num_slots > 2 || c.abilities.Count == 2 && (c.abilities[0].amount > 5 || c.abilities[1].amount > 3));
     }
 
     [Fact]

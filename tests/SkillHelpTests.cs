@@ -75,15 +75,15 @@ public class SkillHelpTests
     [Fact]
     public void SwitchingModesAndSelectInfoKeepTheTree()
     {
-        using (SkillHelp help = new SkillHelp(Skill.static_skills.IndexOf(Skill.FindSkill("Health +20")), true, false))
+        using (SkillHelp help = new SkillHelp(Skill.static_skills.IndexOf(Skill.FindSkill("Defence Up (S)")), true, false))
         {
             ListBox list = Find<ListBox>(help, "listBox1");
             help.SwitchModes(false);
-            Assert.Equal("Health", list.SelectedItem);
+            Assert.Equal("Defence", list.SelectedItem);
+            help.SwitchModes(true);
+            Assert.Equal("Defence Up (M)", list.SelectedItem);
             help.SelectInfo(SpecificAbility.rider.static_index, false);
             Assert.Equal("Rider", list.SelectedItem);
-            help.SwitchModes(true);
-            Assert.Equal("Mount Master", list.SelectedItem);
         }
     }
 
