@@ -88,7 +88,7 @@ public class SkillHelpTests
     }
 
     [Fact]
-    public void TorsoIncShowsItsOwnDescriptionAndBadIndexSelectsNothing()
+    public void TorsoIncShowsItsOwnDescriptionAndOnlyABadIndexSelectsNothing()
     {
         using (SkillHelp help = new SkillHelp(SpecificAbility.torso_inc.static_index, false, false))
         {
@@ -98,6 +98,10 @@ public class SkillHelpTests
         using (SkillHelp help = new SkillHelp(99, true, false))
         {
             Assert.Equal(-1, Find<ListBox>(help, "listBox1").SelectedIndex);
+        }
+        using (SkillHelp help = new SkillHelp(Skill.static_skills.IndexOf(Skill.FindSkill("Fire Res +10")), true, false))
+        {
+            Assert.Equal("Fire Res +10", Find<ListBox>(help, "listBox1").SelectedItem);
         }
     }
 

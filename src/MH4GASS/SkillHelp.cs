@@ -63,7 +63,7 @@ namespace MH4GASS
 
 			SwitchModes(skill_based);
 			// An out-of-range index leaves the list with no selection instead of throwing.
-			if (static_index < 0 || static_index >= listBox1.Items.Count) return;
+			if (static_index < 0 || static_index >= (skill_mode ? Skill.static_skills.Count : Ability.static_abilities.Count)) return;
 			SelectInfo(static_index, skill_mode);
 		}
 
