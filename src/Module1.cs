@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 
-#pragma warning disable 162
-
 partial class Module1
 {
     /// <summary>
