@@ -82,7 +82,7 @@ static class CharmDatabase
     {
         CharmLocationDatum datum = new CharmLocationDatum();
 
-        for (int n = 1; n < 65363; ++n)
+        for (int n = 1; n < Module1.rnd_modulus; ++n)
         {
             int r = n;
             for (int k = 0; k < 17; ++k)

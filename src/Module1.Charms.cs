@@ -6,7 +6,7 @@ partial class Module1
     // The charm generator steps a state from 1 to 65362 to the next by multiplying modulo 65363.
     // With this multiplier every row pair of the shipped tables gives its best charm early in the
     // walk of FindTwoSkillCharms.
-    const int rnd_modulus = 65363;
+    internal const int rnd_modulus = 65363;
     const long rnd_multiplier = 31337;
     const long rnd_inverse = 52164; // rnd_multiplier * rnd_inverse is 1 modulo 65363
 

@@ -33,7 +33,7 @@ partial class Module1
     {
         int skill1, skill2, n1, m1;
         uint n_charm_type;
-        uint charm_type, table_offset;
+        uint first_charm_type;
         int n, m;
 
         if (charm.abilities.Count < 2)
@@ -41,11 +41,11 @@ partial class Module1
 
         // Three-slot charms start the search at charm type 2; every other slot count starts at
         // type 1.
-        table_offset = (uint)(charm.num_slots == 3 ? 2 : 1);
+        first_charm_type = (uint)(charm.num_slots == 3 ? 2 : 1);
 
-        for (n_charm_type = table_offset; n_charm_type < CharmDatabase.NumCharmTypes; ++n_charm_type)
+        for (n_charm_type = first_charm_type; n_charm_type < CharmDatabase.NumCharmTypes; ++n_charm_type)
         {
-            for (skill1 = -1, skill1 = 0; skill1 < StaticData.skill1_table[n_charm_type].Length; skill1 += 3)
+            for (skill1 = 0; skill1 < StaticData.skill1_table[n_charm_type].Length; skill1 += 3)
             {
                 if (StaticData.skill1_table[n_charm_type][skill1] == charm.abilities[0].ability.static_index)
                     break;
@@ -56,7 +56,7 @@ partial class Module1
             if (skill1 >= StaticData.skill1_table[n_charm_type].Length)
                 continue;
 
-            for (skill2 = -1, skill2 = 0; skill2 < StaticData.skill2_table[n_charm_type].Length; skill2 += 3)
+            for (skill2 = 0; skill2 < StaticData.skill2_table[n_charm_type].Length; skill2 += 3)
             {
                 if ((byte)StaticData.skill2_table[n_charm_type][skill2] == charm.abilities[1].ability.static_index)
                     break;
@@ -66,17 +66,17 @@ partial class Module1
                 continue;
 
             // Row counts of the two tables. Stepping n and m by these counts visits every state
-            // below 65363 that lands on the matching row.
+            // below rnd_modulus that lands on the matching row.
             n1 = StaticData.skill1_table[n_charm_type].Length / 3;
             m1 = StaticData.skill2_table[n_charm_type].Length / 3;
 
-            for (n = skill1 / 3; n < 65363; n += n1)
+            for (n = skill1 / 3; n < rnd_modulus; n += n1)
             {
-                for (m = skill2 / 3; m < 65363; m += m1)
+                for (m = skill2 / 3; m < rnd_modulus; m += m1)
                 {
                     // A state of 0 is replaced by the row count, so reverse_rnd is never fed 0.
-                    charm_type = (uint)(m == 0 ? m1 : m);
-                    int reverse = Module1.reverse_rnd(Module1.reverse_rnd((int)charm_type));
+                    int state = m == 0 ? m1 : m;
+                    int reverse = Module1.reverse_rnd(Module1.reverse_rnd(state));
 
                     // The first state that generates the charm ends the search.
                     if (Module1.CanGenerate2SkillCharm(n_charm_type, n, reverse, charm))
@@ -97,14 +97,14 @@ partial class Module1
     {
         int n, m;
 
-        for (n = n0; n < 65363; n += num1)
+        for (n = n0; n < rnd_modulus; n += num1)
         {
-            for (m = m0; m < 65363; m += num2)
+            for (m = m0; m < rnd_modulus; m += num2)
             {
-                int charm_type = m == 0 ? num2 : m;
-                charm_type = Module1.reverse_rnd(Module1.reverse_rnd(charm_type));
+                int state = m == 0 ? num2 : m;
+                state = Module1.reverse_rnd(Module1.reverse_rnd(state));
 
-                if (Module1.TryTwoSkillCharm(t, n, charm_type, charms))
+                if (Module1.TryTwoSkillCharm(t, n, state, charms))
                     return;
             }
         }
@@ -116,8 +116,8 @@ partial class Module1
     static unsafe internal void FindTwoSkillCharms(List<UInt32>[] charms, uint index1,
         uint index2, uint max_charm_type)
     {
-        int skill1, skill2;
-        uint num1, num2, t;
+        int skill1, skill2, num1, num2;
+        uint t;
 
         for (t = 1; t <= max_charm_type; ++t)
         {
@@ -130,7 +130,7 @@ partial class Module1
             if (skill1 >= StaticData.skill1_table[t].Length)
                 continue;
 
-            for (skill2 = -1, skill2 = 0; skill2 < StaticData.skill2_table[t].Length; skill2 += 3)
+            for (skill2 = 0; skill2 < StaticData.skill2_table[t].Length; skill2 += 3)
             {
                 if (StaticData.skill2_table[t][skill2] == (int)index2)
                     break;
@@ -139,10 +139,10 @@ partial class Module1
             if (skill2 >= StaticData.skill2_table[t].Length)
                 continue;
 
-            num1 = (uint)(StaticData.skill1_table[t].Length / 3);
-            num2 = (uint)(StaticData.skill2_table[t].Length / 3);
+            num1 = StaticData.skill1_table[t].Length / 3;
+            num2 = StaticData.skill2_table[t].Length / 3;
 
-            Module1.FindTwoSkillCharms(charms, skill1 / 3, skill2 / 3, (int)num1, (int)num2, t);
+            Module1.FindTwoSkillCharms(charms, skill1 / 3, skill2 / 3, num1, num2, t);
         }
     }
 
