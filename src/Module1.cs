@@ -171,10 +171,8 @@ partial class Module1
     /// </summary>
     static unsafe internal bool ContainsBetterCharm(List<Charm> charms, Charm charm)
     {
-        Charm probe;
-        foreach (Charm p in charms)
+        foreach (Charm probe in charms)
         {
-            probe = p;
             if (probe.abilities[0].ability == charm.abilities[0].ability &&
                 probe.abilities[0].amount >= charm.abilities[0].amount)
                 return true;
@@ -201,7 +199,6 @@ partial class Module1
         uint end_index;
         List<UInt32>[] charms2 = null;
         Ability ability1, ability2 = null;
-        int temp;
         Charm c = null;
 
         // At most 3 slots. A max_charm_type of 1 allows slot counts 0 to 2.
@@ -230,20 +227,18 @@ partial class Module1
                 {
                     // Entries are read from last to first, so the order of charms[m] depends on
                     // this direction.
-                    for (int k2 = (int)charms2[m].Count; k2-- > 0; )
+                    for (int k2 = charms2[m].Count; k2-- > 0; )
                     {
-                        temp = (Int32)charms2[(int)m][k2];
-
                         // Each entry packs the first ability's amount in the high 16 bits and the
                         // second's in the low 16. For example, 0x000A0002 gives 10 and 2.
-                        uint p2 = (uint)temp >> 16;
-                        uint p1 = (uint)(temp & 0xFFFF);
-                        if (!Module1.ContainsBetterCharm(charms[m], (int)p2, (int)p1, ability1, ability2))
+                        int p1 = (int)(charms2[m][k2] >> 16);
+                        int p2 = (int)(charms2[m][k2] & 0xFFFF);
+                        if (!Module1.ContainsBetterCharm(charms[m], p1, p2, ability1, ability2))
                         {
                             c = new Charm(m);
 
-                            c.abilities.Add(new AbilityPair(ability1, (int)p2));
-                            c.abilities.Add(new AbilityPair(ability2, (int)p1));
+                            c.abilities.Add(new AbilityPair(ability1, p1));
+                            c.abilities.Add(new AbilityPair(ability2, p2));
 
                             charms[m].Add(c);
                         }
@@ -254,17 +249,16 @@ partial class Module1
 
         // An original charm is kept only when no charm of its slot count already covers its first
         // ability.
-        foreach (Charm p3 in list)
+        foreach (Charm original in list)
         {
-            c = p3;
-            if (!Module1.ContainsBetterCharm(charms[(int)c.num_slots], c))
-                charms[(int)c.num_slots].Add(c);
+            if (!Module1.ContainsBetterCharm(charms[original.num_slots], original))
+                charms[original.num_slots].Add(original);
         }
 
         list.Clear();
 
         for (m = 0; m <= end_index; ++m)
-            list.AddRange(charms[(int)m]);
+            list.AddRange(charms[m]);
     }
 
     /// <summary>
@@ -275,13 +269,11 @@ partial class Module1
     {
         Charm c = null;
         uint i, end_index;
-        Skill skill;
 
         end_index = Math.Min(3u, max_charm_type + 1);
 
-        foreach (Skill sk in skills)
+        foreach (Skill skill in skills)
         {
-            skill = sk;
             if (skill.ability.max_vals1 == null)
                 continue;
 
@@ -289,7 +281,7 @@ partial class Module1
             {
                 c = new Charm();
                 c.num_slots = i;
-                c.abilities.Add(new AbilityPair(skill.ability, (int)skill.ability.max_vals1[(int)max_charm_type]));
+                c.abilities.Add(new AbilityPair(skill.ability, skill.ability.max_vals1[max_charm_type]));
                 list.Add(c);
             }
         }
