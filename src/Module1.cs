@@ -526,13 +526,13 @@ partial class Module1
         CopyToClipboard(menu_item.Text, (IDInfo)(menu_item.Tag));
     }
     static unsafe internal void AddPingContextItem(ToolStripItemCollection list,
-        string name, bool context2, PingTypeID type_id, uint index)
+        string name, bool copy_whole_text, PingTypeID type_id, uint index)
     {
         ToolStripMenuItem item = null;
 
         IDInfo info = null;
 
-        if (context2)
+        if (copy_whole_text)
             item = new ToolStripMenuItem(name, null, copy_clipboard_no_name);
         else
             item = new ToolStripMenuItem(name, null, copy_clipboard);
@@ -674,18 +674,14 @@ partial class Module1
         Ability ability = null;
         Charm c = null;
         Ability ability2 = null;
-        uint num3;
+        uint amount1;
         CharmLocationDatum r = null;
-        int num5;
-        string str = null;
-        string str2 = null;
+        int amount2;
 
-        uint num6 = Module1.CountCharsInString(charm.Substring(charm.Length - 3, 3), 'O');
+        uint num_slots = Module1.CountCharsInString(charm.Substring(charm.Length - 3, 3), 'O');
 
-        num3 = 0;
-        num5 = 0;
-        ability = null;
-        ability2 = null;
+        amount1 = 0;
+        amount2 = 0;
 
         // Text starting with 'O' is a slot string only, so the charm has no skills.
         if (charm[0] != 'O') //has a skill
@@ -697,7 +693,7 @@ partial class Module1
                 space = charm.IndexOf(' ');
 
                 // Substring starts at 1, skipping the sign character before the amount.
-                num3 = Convert.ToUInt32(charm.Substring(1, space - 1));
+                amount1 = Convert.ToUInt32(charm.Substring(1, space - 1));
 
                 ability = Ability.FindAbility(charm.Substring(space + 1, charm.Length - space - 5));
             }
@@ -705,29 +701,25 @@ partial class Module1
             {
                 space = charm.IndexOf(' ');
 
-                num3 = Convert.ToUInt32(charm.Substring(1, space - 1));
+                amount1 = Convert.ToUInt32(charm.Substring(1, space - 1));
 
-                str2 = charm.Substring(space + 1, comma - space - 1);
-
-                ability = Ability.FindAbility(str2);
+                ability = Ability.FindAbility(charm.Substring(space + 1, comma - space - 1));
 
                 space2 = charm.IndexOf(' ', comma + 2);
 
                 // The second amount keeps its sign, so "+2" and "-2" both parse.
-                str = charm.Substring(comma + 2, space2 - comma - 2);
-
-                num5 = Convert.ToInt32(str);
+                amount2 = Convert.ToInt32(charm.Substring(comma + 2, space2 - comma - 2));
 
                 ability2 = Ability.FindAbility(charm.Substring(space2 + 1, charm.Length - space2 - 5));
             }
         }
 
-        c = new Charm(num6);
+        c = new Charm(num_slots);
 
         if (ability != null)
-            c.abilities.Add(new AbilityPair(ability, (int)num3));
+            c.abilities.Add(new AbilityPair(ability, (int)amount1));
         if (ability2 != null)
-            c.abilities.Add(new AbilityPair(ability2, num5));
+            c.abilities.Add(new AbilityPair(ability2, amount2));
 
         r = CharmDatabase.FindCharmLocations(c);
         // Dictionary.Add throws on a key already present, so callers must check the cache first,
@@ -802,14 +794,12 @@ partial class Module1
     unsafe static internal string StripAmpersands(string input)
     {
         Int32 i;
-        string output = null;
-        output = "";
-        string str = input;
+        string output = "";
         i = 0;
 
-        while (i < str.Length)
+        while (i < input.Length)
         {
-            char c = str[i];
+            char c = input[i];
             if (c != '&')
                 output = output + c;
             ++i;
