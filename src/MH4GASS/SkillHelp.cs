@@ -242,7 +242,7 @@ namespace MH4GASS
 		{
 			Skill skill = null;
 			Ability a = null;
-			List<Ability> system = null;
+			List<Ability> selected_abilities = null;
 			Armor armor = null;
 			if (skill_mode) {
 				skill = Skill.FindSkill(name);
@@ -264,7 +264,7 @@ namespace MH4GASS
 			txtDescription.Text = last_selected_ability.name;
 			txtDescription.AppendText(Environment.NewLine);
 			txtDescription.AppendText(Environment.NewLine);
-			if ((object)last_selected_ability == (object)SpecificAbility.torso_inc) {
+			if (last_selected_ability == SpecificAbility.torso_inc) {
 				// Replaces the header written above, so this entry shows only its own description
 				// text.
 				txtDescription.Text = SpecificAbility.torso_inc_desc;
@@ -272,7 +272,7 @@ namespace MH4GASS
 			}
 			else {
 				foreach (KeyValuePair<int, Skill> j in last_selected_ability.skills) {
-					int num2 = txtDescription.TextLength;
+					int start = txtDescription.TextLength;
 					if (j.Key > 0) txtDescription.AppendText("+");
 					txtDescription.AppendText(j.Key + ": ");
 					txtDescription.AppendText(j.Value.name);
@@ -280,8 +280,8 @@ namespace MH4GASS
 					txtDescription.AppendText(Environment.NewLine);
 					// Colors only the text just appended for this threshold: red for negative
 					// points, black otherwise.
-					txtDescription.SelectionStart = num2;
-					txtDescription.SelectionLength = txtDescription.TextLength - num2;
+					txtDescription.SelectionStart = start;
+					txtDescription.SelectionLength = txtDescription.TextLength - start;
 					txtDescription.SelectionColor = (j.Key >= 0) ? Color.Black : Color.Red;
 				}
 			}
@@ -291,14 +291,14 @@ namespace MH4GASS
 			// Index of the first armor line, which comes right after the header line; the context
 			// menu maps a line back to armors by this offset.
 			armor_list_begin = txtDescription.Lines.Length - 1;
-			system = new List<Ability>();
-			system.Add(last_selected_ability);
+			selected_abilities = new List<Ability>();
+			selected_abilities.Add(last_selected_ability);
 			// Walks the five armor lists in order, so armors holds the pieces in the same order as
 			// their text lines.
 			for (int i = 0; i < 5; i++) {
 				for (int j = 0; j < Armor.static_armors[i].Count; j++) {
 					armor = Armor.static_armors[i][j];
-					if (armor.ContainsAnyAbility(system)) {
+					if (armor.ContainsAnyAbility(selected_abilities)) {
 						txtDescription.AppendText(armor.name);
 						txtDescription.AppendText(Environment.NewLine);
 						armors.Add(armor);
